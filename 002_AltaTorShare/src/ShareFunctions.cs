@@ -1,5 +1,4 @@
 using System;
-using uoLib.Com;
 using Microsoft.Win32;
 using uoLib.Common;
 
