@@ -3,6 +3,7 @@ using System.Reflection;
 using System.Resources;
 using System.Text;
 using System.Threading;
+using Thread = System.Threading.Thread;
 using System.Xml;
 using EnvDTE;
 using EnvDTE80;

@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Reflection;
+using System.Xml;
 using System.Windows.Forms;
 using AltaTor.Share;
 using AltaTor_Installer;
@@ -46,6 +48,68 @@ namespace AltaTor.Tests
                 Assert.False(Field<CheckBox>(f, "checkBox2005").Enabled || Field<CheckBox>(f, "checkBox2005").Checked);
                 Assert.False(Field<CheckBox>(f, "checkBox2010").Enabled);
                 Assert.Equal("/tmp/last", Field<TextBox>(f, "tbPath").Text);
+            }
+        }
+    
+        static FMain Open(string path)
+        {
+            SetOnRun(2008);
+            FMain f = new FMain();
+            Call(f, "FMain_Load", f, EventArgs.Empty);
+            Field<TextBox>(f, "tbPath").Text = path;
+            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            return f;
+        }
+
+        static string[] LookIn()
+        {
+            using (RegistryKey k = Registry.CurrentUser.CreateSubKey(new IDE(2008).RegistryPath_LookInFolders))
+                return k.GetValueNames();
+        }
+
+        [Fact]
+        public void InstallCopiesFilesAndRegistersFolder()
+        {
+            string first = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            string second = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            IDE vs = new IDE(2008);
+            using (FMain f = Open(first))
+            {
+                Call(f, "InstallFor", vs, 4, 2);
+                string folder = Path.Combine(first, "Selvivex.com", "AltaTor", "Visual Studio 2008");
+                foreach (string file in new[] { "AltaTor.Addin.dll", "AltaTor Resources.dll", "AltaTor Share.dll", "uoLib.dll" })
+                    Assert.True(File.Exists(Path.Combine(folder, file)), file);
+                Assert.False(File.Exists(Path.Combine(folder, "AltaTor For Visual Studio.AddIn")));
+                XmlDocument x = new XmlDocument();
+                x.Load(Path.Combine(folder, "AltaTor For Visual Studio 2008.AddIn"));
+                Assert.Equal(Path.Combine(folder, "AltaTor.Addin.dll"), x.GetElementsByTagName("Assembly")[0].InnerText);
+                Assert.Equal("9.0", x.GetElementsByTagName("Version")[0].InnerText);
+                Assert.Contains(folder, LookIn());
+                Assert.Equal(folder, ShareFunctions.GetCfgRegistry(vs.RegistryPath_ConfigForCurrentIDE, "AddinFolder", null));
+                Assert.Equal("#endregion", ShareFunctions.GetCfgRegistry(vs.RegistryPath_ConfigForCurrentIDE, "CodeFoot", null));
+                Assert.StartsWith("// Author:", (string)ShareFunctions.GetCfgRegistry(vs.RegistryPath_ConfigForCurrentIDE, "CodeHead", null));
+                Assert.Equal(ShareFunctions.GetVersion().ToString(), ShareFunctions.GetCfgRegistry(vs.RegistryPath_ConfigForCurrentIDE, "Version", null));
+
+                Field<TextBox>(f, "tbPath").Text = second;
+                Call(f, "InstallFor", vs, 4, 2);
+                Assert.DoesNotContain(folder, LookIn());
+                Assert.Contains(Path.Combine(second, "Selvivex.com", "AltaTor", "Visual Studio 2008"), LookIn());
+                Call(f, "UnInstallFor", vs);
+            }
+        }
+
+        [Fact]
+        public void UninstallRemovesFolderEntryAndConfig()
+        {
+            IDE vs = new IDE(2008);
+            using (FMain f = Open(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())))
+            {
+                Call(f, "InstallFor", vs, 4, 2);
+                string folder = (string)ShareFunctions.GetCfgRegistry(vs.RegistryPath_ConfigForCurrentIDE, "AddinFolder", null);
+                Call(f, "UnInstallFor", vs);
+                Assert.False(Directory.Exists(folder));
+                Assert.DoesNotContain(folder, LookIn());
+                Assert.Null(Registry.CurrentUser.OpenSubKey(vs.RegistryPath_ConfigForCurrentIDE));
             }
         }
     }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Diagnostics;
+using Process = System.Diagnostics.Process;
 using System.ComponentModel;
 using System.Drawing;
 using System.Timers;
