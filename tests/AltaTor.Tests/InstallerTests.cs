@@ -51,7 +51,7 @@ namespace AltaTor.Tests
             }
         }
     
-        static FMain Open(string path)
+        internal static FMain Open(string path)
         {
             SetOnRun(2008);
             FMain f = new FMain();
