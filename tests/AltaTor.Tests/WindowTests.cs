@@ -33,7 +33,7 @@ namespace AltaTor.Tests
             host.OnUi(() => Slider(window).Value = 128);
             Assert.Equal(128 / 255.0, window.Opacity, 2);
             Assert.Equal(128 / 255.0, back.Opacity, 2);
-            host.OnUi(() => window.Close());
+            Raise(host, InstallerTests.Field<Control>(window, "controlBu_Close"), "OnClick", EventArgs.Empty);
             Assert.True(window.IsDisposed && back.IsDisposed);
             Assert.Equal(128, Config("Opacity"));
 
@@ -46,11 +46,21 @@ namespace AltaTor.Tests
             host.Disconnect(ext_DisconnectMode.ext_dm_HostShutdown);
         }
 
+        /// <summary>Raises a control's event as the control itself does, through its On... method.</summary>
+        static void Raise(Host host, object control, string method, object args)
+        {
+            MethodInfo raise = control.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance);
+            host.OnUi(() => raise.Invoke(control, new[] { args }));
+        }
+
+        static WebBrowser Browser(Form window)
+        {
+            return (WebBrowser)window.GetType().GetProperty("Browser").GetValue(window);
+        }
+
         static void Navigate(Host host, Form window, string url)
         {
-            WebBrowser browser = (WebBrowser)window.GetType().GetProperty("Browser").GetValue(window);
-            MethodInfo raise = typeof(WebBrowser).GetMethod("OnNavigating", BindingFlags.NonPublic | BindingFlags.Instance);
-            host.OnUi(() => raise.Invoke(browser, new object[] { new WebBrowserNavigatingEventArgs(new Uri(url), "") }));
+            Raise(host, Browser(window), "OnNavigating", new WebBrowserNavigatingEventArgs(new Uri(url), ""));
         }
 
         [Fact]
@@ -71,6 +81,19 @@ namespace AltaTor.Tests
 
             Navigate(host, window, "about:close");
             Assert.True(window.IsDisposed);
+            host.Disconnect(ext_DisconnectMode.ext_dm_HostShutdown);
+        }
+    
+        [Fact]
+        public void NewBrowserWindowsAreRefused()
+        {
+            Host host = fixture.Start(1033);
+            host.Run("AltaTor.Connect.Lib");
+            Form window = Window(host, "MForm");
+            System.ComponentModel.CancelEventArgs newWindow = new System.ComponentModel.CancelEventArgs();
+            Raise(host, Browser(window), "OnNewWindow", newWindow);
+            Assert.True(newWindow.Cancel);
+            host.OnUi(() => window.Close());
             host.Disconnect(ext_DisconnectMode.ext_dm_HostShutdown);
         }
     }

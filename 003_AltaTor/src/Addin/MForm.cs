@@ -38,6 +38,7 @@ namespace AltaTor.Addin
 		        webBrowser1.Navigated += new WebBrowserNavigatedEventHandler(webBrowser1_Navigated);
 		        webBrowser1.NavigateError += new AdvWebBrowser.WebBrowserNavigateErrorEventHandler(webBrowser1_NavigateError);
 		        webBrowser1.DocumentCompleted += new WebBrowserDocumentCompletedEventHandler(webBrowser1_DocumentCompleted);
+		        webBrowser1.NewWindow += new CancelEventHandler(webBrowser1_NewWindow);
 		        // Pins the buttons to the right edge. With Width 908 and a close button 38 wide,
 		        // close sits at x = 867 and minimize (28 wide) at 839.
 		        this.controlBu_Close.Location = new Point(this.Width - this.controlBu_Close.Width - 3, 3);
