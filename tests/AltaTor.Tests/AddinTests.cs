@@ -99,14 +99,10 @@ namespace AltaTor.Tests
             string file = Path.GetTempFileName();
             File.WriteAllText(file, "int a = 1;");
             host.Open(file, 0, 0);
-            Task<bool> run = Task.Run(() => host.Run("AltaTor.Connect.PostToAltaTor"));
-            Form warning = null;
-            for (int i = 0; i < 100 && warning == null; i++, Thread.Sleep(100))
-                warning = OpenForms(host).FirstOrDefault(f => f.Text == "AltaTor 提示");
-            Assert.NotNull(warning);
+            bool handled = false;
+            Assert.NotNull(InstallerTests.Dismiss(() => handled = host.Run("AltaTor.Connect.PostToAltaTor"), f => f.Text == "AltaTor 提示"));
+            Assert.True(handled);
             Assert.Null(Window(host, "BackgroundForm"));
-            host.OnUi(() => warning.Close());
-            Assert.True(run.Result);
 
             host.Open(file, 4, 5);
             Assert.True(host.Run("AltaTor.Connect.PostToAltaTor"));

@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Reflection;
 using System.Xml;
 using System.Windows.Forms;
@@ -110,6 +113,49 @@ namespace AltaTor.Tests
                 Assert.False(Directory.Exists(folder));
                 Assert.DoesNotContain(folder, LookIn());
                 Assert.Null(Registry.CurrentUser.OpenSubKey(vs.RegistryPath_ConfigForCurrentIDE));
+            }
+        }
+    
+        /// <summary>Runs a call that ends in a modal message box, waits for the box and closes it.</summary>
+        internal static Form Dismiss(Action call, Func<Form, bool> isTheBox)
+        {
+            Task run = Task.Run(call);
+            Form box = null;
+            for (int i = 0; i < 100 && box == null; i++, Thread.Sleep(100))
+                box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && isTheBox(f));
+            if (box != null) box.BeginInvoke(new Action(() => box.Close()));
+            Assert.True(run.Wait(10000));
+            return box;
+        }
+
+        [Fact]
+        public void InstallRefusesNoPathOrNoIde()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            using (FMain f = Open(" "))
+            {
+                Assert.NotNull(Dismiss(() => Call(f, "buInstall_Click", f, EventArgs.Empty), b => b.GetType().Name == "MessageBoxForm"));
+                Field<TextBox>(f, "tbPath").Text = path;
+                Field<CheckBox>(f, "checkBox2008").Checked = false;
+                Assert.NotNull(Dismiss(() => Call(f, "buInstall_Click", f, EventArgs.Empty), b => b.GetType().Name == "MessageBoxForm"));
+                Thread.Sleep(500);
+                Assert.False(Directory.Exists(path));
+            }
+        }
+
+        [Fact]
+        public void CloseAsksUnlessInstalled()
+        {
+            using (FMain f = Open(Path.GetTempPath()))
+            {
+                FormClosingEventArgs e = new FormClosingEventArgs(CloseReason.UserClosing, false);
+                Assert.NotNull(Dismiss(() => Call(f, "FMain_FormClosing", f, e), b => b.Text == "要退出？"));
+                Assert.True(e.Cancel);
+
+                f.GetType().GetField("isInstallOk", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(f, true);
+                e = new FormClosingEventArgs(CloseReason.UserClosing, false);
+                Call(f, "FMain_FormClosing", f, e);
+                Assert.False(e.Cancel);
             }
         }
     }

@@ -96,5 +96,16 @@ namespace AltaTor.Tests
             host.OnUi(() => window.Close());
             host.Disconnect(ext_DisconnectMode.ext_dm_HostShutdown);
         }
+    
+        [Fact]
+        public void ImportedCodeIsWrappedInTheTemplates()
+        {
+            Host host = fixture.Start(1033);
+            ShareFunctions.SetCfgRegistry(Vs.RegistryPath_ConfigForCurrentIDE, "UserAlias", "Demo");
+            MethodInfo wrap = host.AddIns[0].Object.GetType().Assembly.GetType("AltaTor.Addin.Common").GetMethod("GetCodeToBeImported");
+            string code = (string)wrap.Invoke(null, new object[] { "Hello", "http://site/CodeInfo.aspx", "int a;", "// {$CodeSubject$} by {$AuthorAlias$}: {$Url$}", "// end {$CodeSubject$}" });
+            Assert.Equal("// Hello by Demo: http://site/CodeInfo.aspx" + Environment.NewLine + "int a;" + Environment.NewLine + "// end Hello" + Environment.NewLine, code);
+            host.Disconnect(ext_DisconnectMode.ext_dm_HostShutdown);
+        }
     }
 }
