@@ -95,7 +95,7 @@ namespace VisualStudio
             lock (CommandList)
             {
                 if (CommandList.ContainsKey(fullName)) throw new ArgumentException("A command named '" + fullName + "' already exists.");
-                Cmd cmd = new Cmd { Name = fullName, ButtonText = buttonText, Tooltip = tooltip, AddInProgID = addIn.ProgID };
+                Cmd cmd = new Cmd { Name = fullName, ButtonText = buttonText, Tooltip = tooltip };
                 CommandList[fullName] = cmd;
                 return Automation.Wrap<Command>(cmd);
             }
@@ -133,10 +133,9 @@ namespace VisualStudio
 
     public class Cmd
     {
-        public string Name { get; set; }
+        public string Name;
         public string ButtonText;
         public string Tooltip;
-        public string AddInProgID;
 
         public object AddControl(object owner, int position)
         {
@@ -217,7 +216,6 @@ namespace VisualStudio
     /// <summary>An open text file (Document) and its selection (TextSelection).</summary>
     public class Doc
     {
-        public string FullName { get; set; }
         public string Content;
         public int SelectionStart, SelectionLength;
 

@@ -126,7 +126,7 @@ namespace VisualStudio
         /// <summary>Opens a text file as the active document, with the given characters selected.</summary>
         public void Open(string path, int selectionStart, int selectionLength)
         {
-            Dte.Document = new Doc { FullName = Path.GetFullPath(path), Content = File.ReadAllText(path), SelectionStart = selectionStart, SelectionLength = selectionLength };
+            Dte.Document = new Doc { Content = File.ReadAllText(path), SelectionStart = selectionStart, SelectionLength = selectionLength };
         }
 
         public string Menus()

@@ -19,7 +19,7 @@ namespace VisualStudio
             }
             Host host = new Host(args[0], args.Length > 1 ? int.Parse(args[1]) : 1033);
             host.LoadAddIns();
-            Console.WriteLine("Commands: menus | run <command> | open <file> [start length] | doc | unload | quit");
+            Console.WriteLine("Commands: menus | run <command> | open <file> [start length] | unload | quit");
             string line;
             while ((line = Console.ReadLine()) != null)
             {
@@ -36,7 +36,6 @@ namespace VisualStudio
                             string file = o.Length > 2 ? string.Join(" ", o, 0, o.Length - 2) : p[1];
                             host.Open(file, start, o.Length > 2 ? int.Parse(o[o.Length - 1]) : File.ReadAllText(file).Length);
                             break;
-                        case "doc": Console.WriteLine(host.Dte.Document == null ? "(no document)" : host.Dte.Document.Content); break;
                         case "unload": host.Disconnect(ext_DisconnectMode.ext_dm_UserClosed); break;
                         case "quit": host.Disconnect(ext_DisconnectMode.ext_dm_HostShutdown); return 0;
                         case "": break;
