@@ -2,7 +2,9 @@
  * Stand-in for the AltaTor code library site: an HttpListener on 127.0.0.1 that answers what the
  * add-in asks of it. Provider.ashx reads the KILL parameter with AltaTor Share's own
  * EncryptData.Parse and checks it against users.txt (email,password,alias per line); the welcome
- * line comes from welcome.txt; the add-in's pages are plain pages. Any other path is 404.
+ * line comes from welcome.txt. The codes live in codes.xml: the list pages link each of them,
+ * CodeInfo.aspx?id=N serves one with what the add-in reads, and AddNewCode.aspx's form adds one.
+ * Any other path is 404.
  * Start: AltaTorSite.exe <port>
  */
 using System;
@@ -11,6 +13,7 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading;
+using System.Xml.Linq;
 using AltaTor.Share;
 
 namespace AltaTorSite
@@ -72,25 +75,32 @@ namespace AltaTorSite
             {
                 text = Provider(request, response, folder);
             }
-            else if (inAddIn && page == "codeinfo.aspx")
+            else if (inAddIn && page == "codeinfo.aspx" && Code(request.QueryString["id"]) is XElement code)
             {
-                text = Page("代码信息",
+                string subject = WebUtility.HtmlEncode((string)code.Attribute("Subject"));
+                text = Page(subject,
                     "<script type=\"text/javascript\">function UsedInAddin_GetBuImportCodeID() { return 'buImportCode'; }</script>"
-                    + "<input type=\"hidden\" id=\"UsedInAddin_CodeSubject\" value=\"Hello\" />"
+                    + "<input type=\"hidden\" id=\"UsedInAddin_CodeSubject\" value=\"" + subject + "\" />"
                     + "<input type=\"hidden\" id=\"UsedInAddin_CodeUrl\" value=\"" + WebUtility.HtmlEncode(request.Url.AbsoluteUri) + "\" />"
-                    + "<input type=\"hidden\" id=\"UsedInAddin_CodeText\" value=\"Console.WriteLine(&quot;Hello&quot;);\" />"
-                    + "<pre>Console.WriteLine(\"Hello\");</pre><button id=\"buImportCode\">导入代码</button>");
+                    + "<input type=\"hidden\" id=\"UsedInAddin_CodeText\" value=\"" + WebUtility.HtmlEncode(code.Value) + "\" />"
+                    + "<pre>" + WebUtility.HtmlEncode(code.Value) + "</pre><button id=\"buImportCode\">导入代码</button>");
+            }
+            else if (inAddIn && page == "addnewcode.aspx" && request.HttpMethod == "POST")
+            {
+                response.Redirect(folder + "/CodeInfo.aspx?id=" + AddCode(request));
+                return;
             }
             else if (inAddIn && page == "addnewcode.aspx")
             {
                 text = Page("分享新代码",
                     "<script type=\"text/javascript\">function UsedInAddin_GetCodeContextDomID() { return 'codeContext'; }</script>"
-                    + "<form method=\"post\"><textarea id=\"codeContext\" name=\"code\"></textarea><input type=\"submit\" value=\"分享\" /></form>");
+                    + "<form method=\"post\"><input name=\"subject\" /><textarea id=\"codeContext\" name=\"code\"></textarea><input type=\"submit\" value=\"分享\" /></form>");
             }
             else if (inAddIn && (page == "default.aspx" || page == "favorite.aspx" || page == "mine.aspx"))
             {
                 string title = page == "default.aspx" ? "代码库" : page == "favorite.aspx" ? "我的收藏" : "我的贡献 " + WebUtility.HtmlEncode(request.QueryString["type"]);
-                text = Page(title, "<a href=\"CodeInfo.aspx?id=1\">Hello</a>");
+                text = Page(title, string.Concat(Codes().Root.Elements().Select(c =>
+                    "<p><a href=\"CodeInfo.aspx?id=" + (string)c.Attribute("Id") + "\">" + WebUtility.HtmlEncode((string)c.Attribute("Subject")) + "</a></p>")));
             }
             else
             {
@@ -123,6 +133,33 @@ namespace AltaTorSite
             }
             response.StatusCode = 403;
             return "Access denied";
+        }
+
+        private XDocument Codes()
+        {
+            return XDocument.Load(Path.Combine(dataFolder, "codes.xml"));
+        }
+
+        /// <summary>The code with this id, or null.</summary>
+        private XElement Code(string id)
+        {
+            return Codes().Root.Elements().FirstOrDefault(c => (string)c.Attribute("Id") == id);
+        }
+
+        /// <summary>Adds the posted subject and code to codes.xml with the next id, and returns that id.</summary>
+        private int AddCode(HttpListenerRequest request)
+        {
+            string body;
+            using (StreamReader reader = new StreamReader(request.InputStream, Encoding.UTF8))
+                body = reader.ReadToEnd();
+            var form = body.Split('&').Select(p => p.Split('=')).Where(p => p.Length == 2)
+                .ToDictionary(p => WebUtility.UrlDecode(p[0]), p => WebUtility.UrlDecode(p[1]));
+            XDocument codes = Codes();
+            int id = codes.Root.Elements().Select(c => (int)c.Attribute("Id")).DefaultIfEmpty(0).Max() + 1;
+            codes.Root.Add(new XElement("Code", new XAttribute("Id", id),
+                new XAttribute("Subject", form.ContainsKey("subject") ? form["subject"] : ""), form.ContainsKey("code") ? form["code"] : ""));
+            codes.Save(Path.Combine(dataFolder, "codes.xml"));
+            return id;
         }
 
         /// <summary>The alias of the user whose email and password the KILL parameter carries, or null.</summary>

@@ -27,18 +27,11 @@ namespace uoLib.Common
             return "?" + string.Join("&", pairs.ToArray());
         }
 
+        /// <summary>Sends no body: the add-in's callers pass no data.</summary>
         public static string GetWebRequest(string url, string data, string method, Encoding encoding)
         {
             var request = (HttpWebRequest)WebRequest.Create(url);
             request.Method = method;
-            if (!string.IsNullOrEmpty(data))
-            {
-                byte[] body = encoding.GetBytes(data);
-                request.ContentType = "application/x-www-form-urlencoded";
-                request.ContentLength = body.Length;
-                using (Stream s = request.GetRequestStream())
-                    s.Write(body, 0, body.Length);
-            }
             using (var response = request.GetResponse())
             using (var reader = new StreamReader(response.GetResponseStream(), encoding))
                 return reader.ReadToEnd();

@@ -84,12 +84,20 @@ namespace AltaTor.Tests
             Directory.CreateDirectory(Path.GetDirectoryName(opener));
             File.WriteAllText(opener, "#!/bin/sh\ntouch \"$0.opened\"\n");
             System.Diagnostics.Process.Start("chmod", "+x \"" + opener + "\"").WaitForExit();
+            string before = Environment.CurrentDirectory;
             Environment.CurrentDirectory = cwd;
-            Host host = fixture.Start(1033);
-            Assert.True(host.Run("AltaTor.Connect.GoToWeb"));
-            for (int i = 0; i < 100 && !File.Exists(opener + ".opened"); i++) Thread.Sleep(100);
-            Assert.True(File.Exists(opener + ".opened"));
-            host.Disconnect(ext_DisconnectMode.ext_dm_HostShutdown);
+            try
+            {
+                Host host = fixture.Start(1033);
+                Assert.True(host.Run("AltaTor.Connect.GoToWeb"));
+                for (int i = 0; i < 100 && !File.Exists(opener + ".opened"); i++) Thread.Sleep(100);
+                Assert.True(File.Exists(opener + ".opened"));
+                host.Disconnect(ext_DisconnectMode.ext_dm_HostShutdown);
+            }
+            finally
+            {
+                Environment.CurrentDirectory = before;
+            }
         }
 
         [Fact]

@@ -14,8 +14,15 @@ using Xunit;
 namespace AltaTor.Tests
 {
     [Collection("registry")]
-    public class InstallerTests
+    public class InstallerTests : IDisposable
     {
+        /// <summary>Answers any box a failed test left open, so that the next tests and the run can end.</summary>
+        public void Dispose()
+        {
+            foreach (Form box in Application.OpenForms.Cast<Form>().Where(b => b.GetType().Name == "MessageBoxForm").ToArray())
+                box.BeginInvoke(new Action(() => box.DialogResult = DialogResult.Yes));
+        }
+
         internal static void SetOnRun(params int[] versions)
         {
             foreach (int v in new[] { 2005, 2008, 2010 })
@@ -70,6 +77,40 @@ namespace AltaTor.Tests
                 return k.GetValueNames();
         }
 
+        private static Control ui;
+
+        /// <summary>Opens the installer, with the path filled in, on one UI thread that all the tests share.</summary>
+        internal static FMain Show(string path)
+        {
+            SetOnRun(2008);
+            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            if (ui == null)
+            {
+                ManualResetEvent ready = new ManualResetEvent(false);
+                Thread thread = new Thread(() => { ui = new Control(); ui.CreateControl(); ready.Set(); Application.Run(); }) { IsBackground = true };
+                thread.SetApartmentState(ApartmentState.STA);
+                thread.Start();
+                ready.WaitOne();
+            }
+            FMain f = null;
+            ui.Invoke(new Action(() => { f = new FMain(); f.Show(); Field<TextBox>(f, "tbPath").Text = path; }));
+            return f;
+        }
+
+        /// <summary>Clicks the button as a user does and closes the message box it leads to, which must say text.</summary>
+        internal static void Click(FMain f, string button, string text)
+        {
+            Assert.NotNull(Dismiss(() => f.Invoke(new Action(Field<Button>(f, button).PerformClick)),
+                b => b.GetType().Name == "MessageBoxForm" && Field<string>(b, "msgbox_text") == text));
+        }
+
+        /// <summary>Closes the installer with its close button, answers Yes to its question and waits for it to end.</summary>
+        internal static void Quit(FMain f)
+        {
+            Assert.NotNull(Dismiss(() => f.Invoke(new Action(Field<Button>(f, "buClose").PerformClick)), b => b.Text == "要退出？", b => b.DialogResult = DialogResult.Yes));
+            Assert.True(SpinWait.SpinUntil(() => f.IsDisposed, 10000));
+        }
+
         [Fact]
         public void InstallCopiesFilesAndRegistersFolder()
         {
@@ -116,14 +157,14 @@ namespace AltaTor.Tests
             }
         }
     
-        /// <summary>Runs a call that ends in a modal message box, waits for the box and closes it.</summary>
-        internal static Form Dismiss(Action call, Func<Form, bool> isTheBox)
+        /// <summary>Runs a call that leads to a modal box, waits for the box and answers it (by default with Cancel).</summary>
+        internal static Form Dismiss(Action call, Func<Form, bool> isTheBox, Action<Form> answer = null)
         {
             Task run = Task.Run(call);
             Form box = null;
             for (int i = 0; i < 100 && box == null; i++, Thread.Sleep(100))
                 box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && isTheBox(f));
-            if (box != null) box.BeginInvoke(new Action(() => box.Close()));
+            if (box != null) box.BeginInvoke(new Action(() => (answer ?? (b => b.DialogResult = DialogResult.Cancel))(box)));
             Assert.True(run.Wait(10000));
             return box;
         }
@@ -132,31 +173,43 @@ namespace AltaTor.Tests
         public void InstallRefusesNoPathOrNoIde()
         {
             string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            using (FMain f = Open(" "))
+            FMain f = Show(" ");
+            Click(f, "buInstall", "请选择安装路径！");
+            f.Invoke(new Action(() => { Field<TextBox>(f, "tbPath").Text = path; Field<CheckBox>(f, "checkBox2008").Checked = false; }));
+            Click(f, "buInstall", "请选择一个要安装插件的IDE环境！");
+            Thread.Sleep(500);
+            Assert.False(Directory.Exists(path));
+            Quit(f);
+        }
+
+        [Fact]
+        public void BrowseSetsThePathOnOkOnly()
+        {
+            FMain f = Show(Path.GetTempPath());
+            foreach (string button in new[] { "Cancel", "OK" })
             {
-                Assert.NotNull(Dismiss(() => Call(f, "buInstall_Click", f, EventArgs.Empty), b => b.GetType().Name == "MessageBoxForm"));
-                Field<TextBox>(f, "tbPath").Text = path;
-                Field<CheckBox>(f, "checkBox2008").Checked = false;
-                Assert.NotNull(Dismiss(() => Call(f, "buInstall_Click", f, EventArgs.Empty), b => b.GetType().Name == "MessageBoxForm"));
-                Thread.Sleep(500);
-                Assert.False(Directory.Exists(path));
+                // Picks the home folder (Personal, under My Computer) in the dialog's tree, then clicks the button.
+                Assert.NotNull(Dismiss(() => f.Invoke(new Action(Field<Button>(f, "buGetPath").PerformClick)),
+                    d => d.Controls.OfType<Label>().Any(l => l.Text == "插件将会安装到下面您选择的位置") && d.Controls.OfType<TreeView>().Any(t => t.Nodes.Count > 0), d =>
+                    {
+                        TreeView tree = d.Controls.OfType<TreeView>().First();
+                        tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "Personal");
+                        d.Controls.OfType<Button>().First(b => b.Text == button).PerformClick();
+                    }));
+                Assert.Equal(button == "OK" ? Environment.GetFolderPath(Environment.SpecialFolder.Personal) : Path.GetTempPath(), Field<TextBox>(f, "tbPath").Text);
             }
+            Quit(f);
         }
 
         [Fact]
         public void CloseAsksUnlessInstalled()
         {
-            using (FMain f = Open(Path.GetTempPath()))
-            {
-                FormClosingEventArgs e = new FormClosingEventArgs(CloseReason.UserClosing, false);
-                Assert.NotNull(Dismiss(() => Call(f, "FMain_FormClosing", f, e), b => b.Text == "要退出？"));
-                Assert.True(e.Cancel);
-
-                f.GetType().GetField("isInstallOk", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(f, true);
-                e = new FormClosingEventArgs(CloseReason.UserClosing, false);
-                Call(f, "FMain_FormClosing", f, e);
-                Assert.False(e.Cancel);
-            }
+            FMain f = Show(Path.GetTempPath());
+            Assert.NotNull(Dismiss(() => f.Invoke(new Action(Field<Button>(f, "buClose").PerformClick)), b => b.Text == "要退出？"));
+            Assert.True(f.Visible);
+            f.GetType().GetField("isInstallOk", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(f, true);
+            f.Invoke(new Action(Field<Button>(f, "buClose").PerformClick));
+            Assert.True(f.IsDisposed);
         }
     }
 }

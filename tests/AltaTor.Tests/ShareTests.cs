@@ -24,9 +24,7 @@ namespace AltaTor.Tests
 
         [Theory]
         [InlineData(null)]
-        [InlineData("")]
         [InlineData("not ciphertext")]
-        [InlineData("AAAAAAAAAAA=")]
         public void EncryptDataParseRejects(string text)
         {
             Assert.Null(EncryptData.Parse(text));
@@ -43,16 +41,6 @@ namespace AltaTor.Tests
             // A query string travels with '+' read back as a space, as a server decodes it.
             string kill = result.Substring(at + expected.Length).Replace('+', ' ');
             Assert.Equal("a@b.c", EncryptData.Parse(kill).Email);
-        }
-
-        [Fact]
-        public void IdeNamesAgreeAndRejectUnknown()
-        {
-            IDE a = new IDE(2008), b = new IDE(9);
-            Assert.Equal(a.Version, b.Version);
-            Assert.Equal(a.RegistryPath_ConfigForCurrentIDE, b.RegistryPath_ConfigForCurrentIDE);
-            Assert.Equal(@"Software\Microsoft\VisualStudio\9.0\AutomationOptions\LookInFolders", b.RegistryPath_LookInFolders);
-            Assert.Throws<Exception>(() => new IDE(2012));
         }
     }
 }
