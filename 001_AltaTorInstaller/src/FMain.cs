@@ -130,12 +130,12 @@ namespace AltaTor_Installer {
         /// <param name="registryPath">路径</param>
         /// <param name="name">名称</param>
         public static object GetCfgRegistry(string registryPath, string name, object defaultValue) {
-            Microsoft.Win32.RegistryKey key;
             // A missing key is created instead of being treated as absent, so even a read leaves
             // the key behind; the default is returned when the value does not exist.
-            using (key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(registryPath)) {
-                if (key == null)
-                    key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(registryPath);
+            Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(registryPath);
+            if (key == null)
+                key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(registryPath);
+            using (key) {
                 object result = key.GetValue(name, defaultValue);
                 return result;
             }
@@ -148,13 +148,12 @@ namespace AltaTor_Installer {
         /// <param name="name"></param>
         /// <param name="value"></param>
         public static void SetCfgRegistry(string registryPath, string name, object value) {
-            Microsoft.Win32.RegistryKey key;
             // Opens the key for writing, or creates it if missing; SetValue picks the registry
             // kind from the runtime type, so a string is stored as a string value.
-            using (key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(registryPath, Microsoft.Win32.RegistryKeyPermissionCheck.ReadWriteSubTree)) {
-                if (key == null)
-                    key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(registryPath, Microsoft.Win32.RegistryKeyPermissionCheck.ReadWriteSubTree);
-
+            Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(registryPath, Microsoft.Win32.RegistryKeyPermissionCheck.ReadWriteSubTree);
+            if (key == null)
+                key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(registryPath, Microsoft.Win32.RegistryKeyPermissionCheck.ReadWriteSubTree);
+            using (key) {
                 key.SetValue(name, value);
                 key.Flush();
             }

@@ -8,13 +8,13 @@ namespace AltaTor.Share
     {
         public static object GetCfgRegistry(string registryPath, string name,object defaultValue)
         {
-            RegistryKey rk;
-            using (rk = Registry.CurrentUser.OpenSubKey(registryPath))
+            RegistryKey rk = Registry.CurrentUser.OpenSubKey(registryPath);
+            if (rk == null)
             {
-                if (rk == null)
-                {
-                    rk = Registry.CurrentUser.CreateSubKey(registryPath);
-                }
+                rk = Registry.CurrentUser.CreateSubKey(registryPath);
+            }
+            using (rk)
+            {
                 if (defaultValue != null)
                 {
                     return rk.GetValue(name, defaultValue);
@@ -28,13 +28,13 @@ namespace AltaTor.Share
 
         public static void SetCfgRegistry(string registryPath, string name, object value)
         {
-            RegistryKey rk;
-            using (rk = Registry.CurrentUser.OpenSubKey(registryPath, RegistryKeyPermissionCheck.ReadWriteSubTree))
+            RegistryKey rk = Registry.CurrentUser.OpenSubKey(registryPath, RegistryKeyPermissionCheck.ReadWriteSubTree);
+            if (rk == null)
             {
-                if (rk == null)
-                {
-                    rk = Registry.CurrentUser.CreateSubKey(registryPath, RegistryKeyPermissionCheck.ReadWriteSubTree);
-                }
+                rk = Registry.CurrentUser.CreateSubKey(registryPath, RegistryKeyPermissionCheck.ReadWriteSubTree);
+            }
+            using (rk)
+            {
                 rk.SetValue(name, value);
                 rk.Flush();
             }

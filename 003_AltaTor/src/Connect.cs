@@ -203,7 +203,8 @@ namespace AltaTor
                         return;
                     }
                     if (commandName.StartsWith(this.GetCommandFullName(Connect.CMDNAME_PostToAltaTor))) {
-                        var txt = _applicationObject.ActiveDocument.Selection as TextSelection;
+                        var activeDoc = _applicationObject.ActiveDocument;
+                        var txt = activeDoc != null ? activeDoc.Selection as TextSelection : null;
                         if (txt != null && !txt.IsEmpty)
                         {
                             Addin.Common.ShowForm("/AddIn/AddNewCode.aspx?usedinaddin=add&rnd=" + uoLib.Common.Functions.GetRandomNum(8));

@@ -24,7 +24,7 @@ namespace AltaTor.Addin
         {
             foreach (Keys key in keys)
             {
-                if ((k & key) == key)
+                if ((k & Keys.KeyCode) == key)
                 {
                     return true;
                 }
@@ -85,8 +85,10 @@ namespace AltaTor.Addin
             }
             public void NavigateError(object pDisp, ref object url, ref object frame, ref object statusCode, ref bool cancel)
             {
-                this.parent.OnNavigateError(new WebBrowserNavigateErrorEventArgs(
-                              (string)url, (string)frame, (HttpStatusCode)statusCode, cancel));
+                var e = new WebBrowserNavigateErrorEventArgs(
+                              (string)url, (string)frame, (HttpStatusCode)statusCode, cancel);
+                this.parent.OnNavigateError(e);
+                cancel = e.Cancel;
             }
         }
         public delegate void WebBrowserNavigateErrorEventHandler(object sender,WebBrowserNavigateErrorEventArgs e);

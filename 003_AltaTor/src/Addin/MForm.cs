@@ -121,15 +121,13 @@ namespace AltaTor.Addin
 		        var doc = this.webBrowser1.Document;
 		        if (doc != null)
 		        {
-			        // Blank documents, including the message pages, return here, so the titles,
-			        // loading state and first-show controls stay unchanged.
-			        if (doc.Url.AbsoluteUri == "about:blank")
+			        // Blank documents, including the message pages, keep the titles, but are shown
+			        // like any other page.
+			        if (doc.Url.AbsoluteUri != "about:blank")
 			        {
-				        return;
+				        this.Owner.Text = string.Format("AltaTor - {0}", doc.Title);
+				        this.FromTitle.Text = "代码库 - " + doc.Title;
 			        }
-                    
-			        this.Owner.Text = string.Format("AltaTor - {0}", doc.Title);
-			        this.FromTitle.Text = "代码库 - " + doc.Title;
             		
 			        if (e.Url.AbsoluteUri.ToLower().Contains("codeinfo.aspx"))
 			        {// 代码信息页面
