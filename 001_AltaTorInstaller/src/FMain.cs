@@ -40,7 +40,7 @@ namespace AltaTor_Installer {
 
         IDE vs2005 = new IDE(2005);
         IDE vs2008 = new IDE(2008);
-        IDE vs20010 = new IDE(2010);
+        IDE vs2010 = new IDE(2010);
 
         /// <summary>
         /// Written as each IDE's CodeHead default; lines are joined with CRLF and the {$Name$}
@@ -70,7 +70,7 @@ namespace AltaTor_Installer {
             // exactly when it is enabled.
             checkBox2005.Enabled = IsIdeInstalled(vs2005);
             checkBox2008.Enabled = IsIdeInstalled(vs2008);
-            checkBox2010.Enabled = IsIdeInstalled(vs20010);
+            checkBox2010.Enabled = IsIdeInstalled(vs2010);
 
             checkBox2005.Checked = checkBox2005.Enabled;
             checkBox2008.Checked = checkBox2008.Enabled;
@@ -229,7 +229,7 @@ namespace AltaTor_Installer {
                 if (checkBox2008.Checked)
                     UnInstallFor(vs2008);
                 if (checkBox2010.Checked)
-                    UnInstallFor(vs20010);
+                    UnInstallFor(vs2010);
                 lbInfo.Text = "卸载完成";
                 bar.Value = 100;
                 MessageBox.Show("卸载完成，重新启动 Visual Studio 即可");
@@ -302,7 +302,7 @@ namespace AltaTor_Installer {
                 if (checkBox2008.Checked)
                     InstallFor(vs2008, 4, 2);
                 if (checkBox2010.Checked)
-                    InstallFor(vs20010, 4, 3);
+                    InstallFor(vs2010, 4, 3);
 
                 // With a Maximum of 100 this sets 90, then 100 once the install path and URL are
                 // saved.

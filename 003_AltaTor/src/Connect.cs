@@ -100,7 +100,7 @@ namespace AltaTor
                     }
                     
                 }
-                Share.ShareFunctions.SetCfgRegistry(AltaTor.Addin.Common.IDE.RegistryPath_ConfigForCurrentIDE, "Version", Addin.Common.AddinVersioin);
+                Share.ShareFunctions.SetCfgRegistry(AltaTor.Addin.Common.IDE.RegistryPath_ConfigForCurrentIDE, "Version", Addin.Common.AddinVersion);
                 ShowOutputMessage("加载用户信息...成功");
                 #endregion
             }
@@ -271,7 +271,7 @@ namespace AltaTor
                     || (connectMode == ext_ConnectMode.ext_cm_AfterStartup && toolCtrl == null))
                 {
                     #region 
-                    ThreadStart th2 = delegate()
+                    ThreadStart starter = delegate()
                     {
                         Stopwatch sw = new Stopwatch();
                         sw.Start();
@@ -307,7 +307,7 @@ namespace AltaTor
 
                         #endregion
                     };
-                    th = new Thread(th2);
+                    th = new Thread(starter);
                     th.Start();
                     #endregion
                 }
@@ -345,7 +345,7 @@ namespace AltaTor
             #region shortcut added to main menu
             
             AddNamedCommand2(altaTorControlPopup.CommandBar, CMDNAME_Lib
-                , GetLangStr(CMDNAME_Lib), GetLangStr("AltaTorDescpription"), true, 59);
+                , GetLangStr(CMDNAME_Lib), GetLangStr("AltaTorDescription"), true, 59);
             if (Addin.Common.IsDebug)
                 ShowOutputMessage("DEBUG > 添加菜单：代码库");
             #endregion

@@ -25,7 +25,7 @@ namespace AltaTor
         private CommandBarControl AddAltaTorToolControl()
         {
             CommandBar menuBar = GetCommandBar("MenuBar");
-            return AddCommandBarPopup(menuBar, ToolControlCaption, GetLangStr("AltaTorDescpription"), menuBar.Controls.Count + 1);
+            return AddCommandBarPopup(menuBar, ToolControlCaption, GetLangStr("AltaTorDescription"), menuBar.Controls.Count + 1);
         }
 
         private void RemoveExistedAltaTorToolControl()

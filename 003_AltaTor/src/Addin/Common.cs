@@ -32,7 +32,7 @@ namespace AltaTor.Addin
                 return u == "1";
             }
         }
-        public static string AddinVersioin
+        public static string AddinVersion
         {
             get
             {
@@ -103,34 +103,34 @@ namespace AltaTor.Addin
         private static BackgroundForm f = null;
         public static string GetUrlWithEncryptData(string url)
         {
-            EncryptData a = new EncryptData();
-            a.Email = ShareFunctions.GetCfgRegistry(Common.IDE.RegistryPath_ConfigForCurrentIDE,
+            EncryptData data = new EncryptData();
+            data.Email = ShareFunctions.GetCfgRegistry(Common.IDE.RegistryPath_ConfigForCurrentIDE,
                 "UserEmail", "").ToString().Trim();
-            a.Psw = ShareFunctions.GetCfgRegistry(Common.IDE.RegistryPath_ConfigForCurrentIDE,
+            data.Psw = ShareFunctions.GetCfgRegistry(Common.IDE.RegistryPath_ConfigForCurrentIDE,
                 "UserPsw", "").ToString().Trim();
-            a.AddinVersion = Common.AddinVersioin;
-            a.IDE = Common.IDE;
-            string r = ShareFunctions.GetUrlWithEncryptData(url, a);
+            data.AddinVersion = Common.AddinVersion;
+            data.IDE = Common.IDE;
+            string r = ShareFunctions.GetUrlWithEncryptData(url, data);
             return r;
         }
         public static string GetCodeToBeImported(string subject,string url, string code,string head, string foot)
         {
             StringBuilder b = new StringBuilder(code);
             b.Insert(0, Environment.NewLine);
-            b.Insert(0, replaceIt(head, url, subject));
+            b.Insert(0, ReplaceTokens(head, url, subject));
             b.AppendLine();
-            b.AppendLine(replaceIt(foot, url, subject));
+            b.AppendLine(ReplaceTokens(foot, url, subject));
             return b.ToString();
         }
-        private static string replaceIt(string codeTxt, string url, string subject)
+        private static string ReplaceTokens(string codeTxt, string url, string subject)
         {
-            string a = ShareFunctions.GetCfgRegistry(Addin.Common.IDE.RegistryPath_ConfigForCurrentIDE,
+            string alias = ShareFunctions.GetCfgRegistry(Addin.Common.IDE.RegistryPath_ConfigForCurrentIDE,
                 "UserAlias", "<Unknown>").ToString();
-            string e = ShareFunctions.GetCfgRegistry(Addin.Common.IDE.RegistryPath_ConfigForCurrentIDE,
+            string email = ShareFunctions.GetCfgRegistry(Addin.Common.IDE.RegistryPath_ConfigForCurrentIDE,
                 "UserEmail", "<Unknown>").ToString();
             codeTxt = codeTxt.Replace("{$Time$}", DateTime.Now.ToString());
-            codeTxt = codeTxt.Replace("{$AuthorAlias$}", a);
-            codeTxt = codeTxt.Replace("{$AuthorEmail$}", e);
+            codeTxt = codeTxt.Replace("{$AuthorAlias$}", alias);
+            codeTxt = codeTxt.Replace("{$AuthorEmail$}", email);
             codeTxt = codeTxt.Replace("{$Url$}", url);
             codeTxt = codeTxt.Replace("{$Random$}", Functions.GetRandomNum(5));
             codeTxt = codeTxt.Replace("{$CodeSubject$}", subject);

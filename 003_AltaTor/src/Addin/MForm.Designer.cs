@@ -18,7 +18,7 @@ namespace AltaTor.Addin
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            this.FromTitle = new System.Windows.Forms.Label();
+            this.FormTitle = new System.Windows.Forms.Label();
             this.lbCopyright = new System.Windows.Forms.Label();
             this.trackBarAlpha = new System.Windows.Forms.TrackBar();
             this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
@@ -30,16 +30,16 @@ namespace AltaTor.Addin
             ((System.ComponentModel.ISupportInitialize)(this.trackBarAlpha)).BeginInit();
             this.SuspendLayout();
             // 
-            // FromTitle
+            // FormTitle
             // 
-            this.FromTitle.AutoSize = true;
-            this.FromTitle.BackColor = System.Drawing.Color.Transparent;
-            this.FromTitle.Location = new System.Drawing.Point(152, 16);
-            this.FromTitle.Name = "FromTitle";
-            this.FromTitle.Size = new System.Drawing.Size(53, 12);
-            this.FromTitle.TabIndex = 3;
-            this.FromTitle.Text = "AltaTor";
-            this.FromTitle.Visible = false;
+            this.FormTitle.AutoSize = true;
+            this.FormTitle.BackColor = System.Drawing.Color.Transparent;
+            this.FormTitle.Location = new System.Drawing.Point(152, 16);
+            this.FormTitle.Name = "FormTitle";
+            this.FormTitle.Size = new System.Drawing.Size(53, 12);
+            this.FormTitle.TabIndex = 3;
+            this.FormTitle.Text = "AltaTor";
+            this.FormTitle.Visible = false;
             // 
             // lbCopyright
             // 
@@ -140,7 +140,7 @@ namespace AltaTor.Addin
             this.Controls.Add(this.lbLoading);
             this.Controls.Add(this.trackBarAlpha);
             this.Controls.Add(this.lbCopyright);
-            this.Controls.Add(this.FromTitle);
+            this.Controls.Add(this.FormTitle);
             this.Controls.Add(this.controlBu_Min);
             this.Controls.Add(this.controlBu_Close);
             this.Controls.Add(this.webBrowser1);
@@ -164,7 +164,7 @@ namespace AltaTor.Addin
         private AdvWebBrowser webBrowser1;
         private ImageBu controlBu_Close;
         private ImageBu controlBu_Min;
-        private System.Windows.Forms.Label FromTitle;
+        private System.Windows.Forms.Label FormTitle;
         private System.Windows.Forms.Label lbCopyright;
         internal System.Windows.Forms.TrackBar trackBarAlpha;
         private System.Windows.Forms.ToolTip toolTip1;

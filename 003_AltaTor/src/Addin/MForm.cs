@@ -65,13 +65,13 @@ namespace AltaTor.Addin
 		        this.Activate();
 		        this.Focus();
 		        // Each additional header must end with a CRLF line break.
-		        string headers = "AddinVersion:" + Common.AddinVersioin + System.Environment.NewLine;
+		        string headers = "AddinVersion:" + Common.AddinVersion + System.Environment.NewLine;
 		        this.webBrowser1.Navigate(url,null,null,headers);
 	        }
 	        void MForm_Load(object sender, EventArgs e)
 	        {
 		        // A null LatestVersion is formatted as an empty string.
-		        this.lbVersion.Text = string.Format("本地版本：{0}  最新版本：{1}", Common.AddinVersioin, LatestVersion);
+		        this.lbVersion.Text = string.Format("本地版本：{0}  最新版本：{1}", Common.AddinVersion, LatestVersion);
         		
 		        // The browser stays hidden behind the loading label until a non-blank document
 		        // completes.
@@ -126,7 +126,7 @@ namespace AltaTor.Addin
 			        if (doc.Url.AbsoluteUri != "about:blank")
 			        {
 				        this.Owner.Text = string.Format("AltaTor - {0}", doc.Title);
-				        this.FromTitle.Text = "代码库 - " + doc.Title;
+				        this.FormTitle.Text = "代码库 - " + doc.Title;
 			        }
             		
 			        if (e.Url.AbsoluteUri.ToLower().Contains("codeinfo.aspx"))
@@ -147,8 +147,8 @@ namespace AltaTor.Addin
 				        // Prefills the share form with the editor selection. With no active
 				        // document or an empty selection, the page's field is left as served.
 				        var activeDoc = Connect.Instance._applicationObject.ActiveDocument;
-				        var dte2 = activeDoc != null ? activeDoc.Selection as TextSelection : null;
-				        if (dte2 != null && !dte2.IsEmpty)
+				        var sel = activeDoc != null ? activeDoc.Selection as TextSelection : null;
+				        if (sel != null && !sel.IsEmpty)
 				        {
 					        var domID = doc.InvokeScript("UsedInAddin_GetCodeContextDomID");
 					        if (domID != null)
@@ -156,7 +156,7 @@ namespace AltaTor.Addin
 						        var ele = doc.GetElementById(domID.ToString());
 						        if (ele != null)
 						        {
-							        ele.InnerText = dte2.Text;
+							        ele.InnerText = sel.Text;
 						        }
 					        }
 				        }
@@ -168,7 +168,7 @@ namespace AltaTor.Addin
 		        // loaded.
 		        if (IsFirstShown)
 		        {
-			        this.FromTitle.Visible = true;
+			        this.FormTitle.Visible = true;
 			        this.lbCopyright.Visible = true;
 			        this.lbVersion.Visible = true;
 			        this.trackBarAlpha.Visible = true;
@@ -342,7 +342,7 @@ namespace AltaTor.Addin
 	        }
 	        private void webBrowser1_Navigated(object sender, WebBrowserNavigatedEventArgs e)
 	        {
-		        this.FromTitle.Text = "代码库 - 正在加载...";
+		        this.FormTitle.Text = "代码库 - 正在加载...";
 	        }
 	        private void webBrowser1_NewWindow(object sender, CancelEventArgs e)
 	        {
