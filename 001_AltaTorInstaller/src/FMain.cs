@@ -92,8 +92,7 @@ namespace AltaTor_Installer {
         private Version GetCurrentAddinVersion() {
             // The version is taken from the assembly that defines AltaTor.Share.Const, not from
             // the installer's own assembly.
-            Assembly asm = System.Reflection.Assembly.GetAssembly(typeof(AltaTor.Share.Const));
-            return asm.GetName().Version;
+            return Assembly.GetAssembly(typeof(AltaTor.Share.Const)).GetName().Version;
         }
 
 
@@ -136,8 +135,7 @@ namespace AltaTor_Installer {
             if (key == null)
                 key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(registryPath);
             using (key) {
-                object result = key.GetValue(name, defaultValue);
-                return result;
+                return key.GetValue(name, defaultValue);
             }
         }
 

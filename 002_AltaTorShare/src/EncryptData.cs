@@ -82,8 +82,7 @@ namespace AltaTor.Share
                           + Const.EncryptStrSpliter
                           + this.Action
                           + Const.EncryptStrSpliter;
-            string t2 = DES.EncryptStr(Const.DESKEY, t);
-            return t2;
+            return DES.EncryptStr(Const.DESKEY, t);
         }
     }
 }

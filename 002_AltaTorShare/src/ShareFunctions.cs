@@ -52,7 +52,7 @@ namespace AltaTor.Share
             {
                 urlStr = "<meta http-equiv=\"refresh\" content=\"" + timeout + ";url=" + toUrl + "\" />";
             }
-            string html = string.Format(@"<!DOCTYPE html PUBLIC "" -//W3C//DTD XHTML 1.0 Transitional//EN"" ""http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd"">
+            return string.Format(@"<!DOCTYPE html PUBLIC "" -//W3C//DTD XHTML 1.0 Transitional//EN"" ""http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd"">
  <html><head>
  {2}
  <title>{0}</title>
@@ -65,14 +65,12 @@ namespace AltaTor.Share
  {1}
  </body>
  </html>", title, msg, urlStr);
-            return html;
         }
 
         public static string GetUrlWithEncryptData(string url, EncryptData para)
         {
             string kv = para.ToString();
-            Uri uri;
-            uri=new Uri(url);            
+            Uri uri = new Uri(url);
             if (string.IsNullOrEmpty(uri.Query))
             {                
                 url += Functions.BuildUrlString(uri.Query,Const.EncryptKeyName,kv);
@@ -86,8 +84,7 @@ namespace AltaTor.Share
 
         public static Version GetVersion()
         {
-            Version version = System.Reflection.Assembly.GetAssembly(typeof(AltaTor.Share.Const)).GetName().Version;            
-            return version;
+            return System.Reflection.Assembly.GetAssembly(typeof(AltaTor.Share.Const)).GetName().Version;
         }
     }
 }

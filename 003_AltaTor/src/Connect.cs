@@ -153,7 +153,7 @@ namespace AltaTor
             {
                 if (commandName.StartsWith(CMDNAMEHEAD))
                 {
-                    status = (vsCommandStatus)vsCommandStatus.vsCommandStatusSupported | vsCommandStatus.vsCommandStatusEnabled;
+                    status = vsCommandStatus.vsCommandStatusSupported | vsCommandStatus.vsCommandStatusEnabled;
                     return;
                 }
             }
@@ -358,8 +358,7 @@ namespace AltaTor
             {
                 c = AddAltaTorToolControl();
             }
-            CommandBarPopup rvalue = (CommandBarPopup)c;
-            return rvalue;
+            return (CommandBarPopup)c;
         }
         #endregion
         #region helper methods
@@ -378,7 +377,7 @@ namespace AltaTor
             {
                 cmd = objCmds.AddNamedCommand2(
                         _addInInstance
-                        , cmdName, buttonText, toolTip, useMsoButton, (object)iconIndex,
+                        , cmdName, buttonText, toolTip, useMsoButton, iconIndex,
                         ref contextGUIDS, (int)vsCommandStatus.vsCommandStatusSupported + (int)vsCommandStatus.vsCommandStatusEnabled,
                         (int)vsCommandStyle.vsCommandStyleText, vsCommandControlType.vsCommandControlTypeButton);
                 if (cmd != null)
@@ -405,7 +404,7 @@ namespace AltaTor
             try
             {
                 EnvDTE.Command cmdLine = objCmds.AddNamedCommand2(
-                        _addInInstance, Connect.CMDNAME_Line, "line", "line", false, (object)0,
+                        _addInInstance, Connect.CMDNAME_Line, "line", "line", false, 0,
                         ref contextGUIDS, (int)vsCommandStatus.vsCommandStatusSupported + (int)vsCommandStatus.vsCommandStatusEnabled,
                         (int)vsCommandStyle.vsCommandStyleText, vsCommandControlType.vsCommandControlTypeButton);
                 if (cmdLine != null && cmdBar != null)

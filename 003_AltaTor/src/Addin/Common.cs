@@ -14,8 +14,7 @@ namespace AltaTor.Addin
         {
             get
             {
-                object u = ShareFunctions.GetCfgRegistry(@"Software\selvivex.com\AltaTor", "UrlHead", "");
-                string r = u.ToString();
+                string r = ShareFunctions.GetCfgRegistry(@"Software\selvivex.com\AltaTor", "UrlHead", "").ToString();
                 if (string.IsNullOrEmpty(r))
                 {
                     r = "http://selvivex.com/Works/AltaTor";
@@ -110,8 +109,7 @@ namespace AltaTor.Addin
                 "UserPsw", "").ToString().Trim();
             data.AddinVersion = Common.AddinVersion;
             data.IDE = Common.IDE;
-            string r = ShareFunctions.GetUrlWithEncryptData(url, data);
-            return r;
+            return ShareFunctions.GetUrlWithEncryptData(url, data);
         }
         public static string GetCodeToBeImported(string subject,string url, string code,string head, string foot)
         {
