@@ -24,14 +24,14 @@ namespace AltaTor_Installer {
         /// Opened by the link label, and written as the UrlHead registry value on every successful
         /// install.
         /// </summary>
-        private const string UrlHead = "http://selvivex.com";
-        private const string RegPath_Config = "Software\\selvivex.com\\AltaTor";
+        private const string UrlHead = Const.UrlHead;
+        private const string RegPath_Config = Const.RegistryPath_AltaTorRoot;
         /// <summary>
         /// These are relative names, so CopyTo resolves them against the current working directory;
         /// a missing file raises FileNotFoundException, which DoInstall reports. The manifest in
         /// this list is the file SaveAddInFile rewrites.
         /// </summary>
-        readonly string[] AddinFiles = new string[] { "AltaTor.Addin.dll", "AltaTor Resources.dll", "AltaTor Share.dll", "AltaTor For Visual Studio.AddIn", "uoLib.dll" };
+        readonly string[] AddinFiles = new string[] { dllFileName, "AltaTor Resources.dll", "AltaTor Share.dll", addInFileName, "uoLib.dll" };
         private const string dllFileName = "AltaTor.Addin.dll";
         /// <summary>
         /// 正在安装中的 AddIn 文件名

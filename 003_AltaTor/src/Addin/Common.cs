@@ -14,11 +14,11 @@ namespace AltaTor.Addin
         {
             get
             {
-                string r = ShareFunctions.GetCfgRegistry(@"Software\selvivex.com\AltaTor", "UrlHead", "").ToString();
+                string r = ShareFunctions.GetCfgRegistry(Const.RegistryPath_AltaTorRoot, "UrlHead", "").ToString();
                 if (string.IsNullOrEmpty(r))
                 {
                     r = "http://selvivex.com/Works/AltaTor";
-                    ShareFunctions.SetCfgRegistry(@"Software\selvivex.com\AltaTor", "UrlHead", r);
+                    ShareFunctions.SetCfgRegistry(Const.RegistryPath_AltaTorRoot, "UrlHead", r);
                 }
                 return r;
             }
@@ -27,7 +27,7 @@ namespace AltaTor.Addin
         {
             get
             {
-                string u = ShareFunctions.GetCfgRegistry(@"Software\selvivex.com\AltaTor", "IsDebug", "0").ToString();
+                string u = ShareFunctions.GetCfgRegistry(Const.RegistryPath_AltaTorRoot, "IsDebug", "0").ToString();
                 return u == "1";
             }
         }

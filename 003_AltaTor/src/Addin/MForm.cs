@@ -125,7 +125,7 @@ namespace AltaTor.Addin
 			        // like any other page.
 			        if (doc.Url.AbsoluteUri != "about:blank")
 			        {
-				        this.Owner.Text = string.Format("AltaTor - {0}", doc.Title);
+				        this.Owner.Text = string.Format(Common.FormTitle, doc.Title);
 				        this.FormTitle.Text = "代码库 - " + doc.Title;
 			        }
             		
@@ -189,7 +189,7 @@ namespace AltaTor.Addin
 		        }
         		
 		        string query = e.Url.Query;
-		        const string kill = "KILL=";
+		        const string kill = Const.EncryptKeyName + "=";
         
 		        // URL checks are made on the lowercased URL, but query is taken from the original,
 		        // so the payload keeps its case.
@@ -218,10 +218,10 @@ namespace AltaTor.Addin
 					        string msg;
 					        switch (encryptData.Action)
 					        {
-						        case "RegUser":
+						        case EncryptData.Action_RegUser:
 							        msg = "注册成功：" + encryptData.Email;
 							        break;
-						        case "ChangePassword":
+						        case EncryptData.Action_ChangePassword:
 							        msg = "修改密码成功";
 							        break;
 						        default:
@@ -230,7 +230,7 @@ namespace AltaTor.Addin
 					        }
 					        Connect.Instance.ShowOutputMessage(msg);
 					        this.webBrowser1.Navigate(Common.URLHead+"/AddIn/Default.aspx");
-					        if (encryptData.Action == "ChangePassword")
+					        if (encryptData.Action == EncryptData.Action_ChangePassword)
 					        {
 						        System.Windows.Forms.MessageBox.Show(msg);    
 					        }
