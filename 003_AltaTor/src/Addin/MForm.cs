@@ -73,8 +73,8 @@ namespace AltaTor.Addin
 		        // A null LatestVersion is formatted as an empty string.
 		        this.lbVersion.Text = string.Format("本地版本：{0}  最新版本：{1}", Common.AddinVersion, LatestVersion);
         		
-		        // The browser stays hidden behind the loading label until a non-blank document
-		        // completes.
+		        // The browser stays hidden behind the loading label until a document, message
+		        // pages included, completes.
 		        this.ShowLoading(true);
 	        }
 			
@@ -164,8 +164,8 @@ namespace AltaTor.Addin
 			        ShowLoading(false);
 		        }
         		
-		        // Runs once. The designer hides these controls until the first real page has
-		        // loaded.
+		        // Runs once. The designer hides these controls until the first page, or
+		        // message page, has loaded.
 		        if (IsFirstShown)
 		        {
 			        this.FormTitle.Visible = true;
